@@ -1,0 +1,9 @@
+namespace Resonance.Services
+{
+    /// <summary>
+    /// Message broadcast when the application language changes.
+    /// </summary>
+    public class LanguageChangedMessage
+    {
+    }
+}
