@@ -1,0 +1,19 @@
+using Resonance.Services;
+
+namespace Resonance.Extensions
+{
+    /// <summary>
+    /// XAML markup for a localized text: <c>{loc:Loc Key=Name}</c> gives the text of Name in the
+    /// app's language when the view is built.
+    /// </summary>
+    [ContentProperty(nameof(Key))]
+    public class Loc : IMarkupExtension<string>
+    {
+        /// <summary>The resource key of the text.</summary>
+        public string Key { get; set; }
+
+        public string ProvideValue(IServiceProvider serviceProvider) => LocalizationService.Instance[Key];
+
+        object IMarkupExtension.ProvideValue(IServiceProvider serviceProvider) => ProvideValue(serviceProvider);
+    }
+}

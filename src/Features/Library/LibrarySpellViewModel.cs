@@ -1,0 +1,90 @@
+using System.Collections.ObjectModel;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using Resonance.Models.Library;
+using Resonance.Services;
+
+namespace Resonance.Features.Library;
+
+/// <summary>
+/// The spells of the library: kept in the library store, created, renamed and deleted here, or
+/// picked when the view serves as a picker.
+/// </summary>
+public partial class LibrarySpellViewModel : ObservableObject
+{
+    private readonly ILibraryDataService _libraryDataService;
+    private readonly ILibraryPickerNavigationService _navigationService;
+    private readonly DialogService _dialogService;
+
+    private static LocalizationService Loc => LocalizationService.Instance;
+
+    public LibrarySpellViewModel(
+        LoadingService loading,
+        ILibraryDataService libraryDataService,
+        ILibraryPickerNavigationService navigationService,
+        DialogService dialogService)
+    {
+        Loading = loading;
+        _libraryDataService = libraryDataService;
+        _navigationService = navigationService;
+        _dialogService = dialogService;
+    }
+
+    /// <summary>Shows the activity indicator while the spells load.</summary>
+    public LoadingService Loading { get; }
+
+    public ObservableCollection<Spell> SpellItems { get; } = new();
+
+    [ObservableProperty]
+    private Spell selectedSpellItem;
+
+    /// <summary>Fills the list from the store.</summary>
+    public Task LoadAsync() => Loading.RunAsync(async () =>
+    {
+        List<Spell> spells = await _libraryDataService.GetItemsAsync<Spell>();
+        SpellItems.Clear();
+        foreach (Spell spell in spells) SpellItems.Add(spell);
+    });
+
+    [RelayCommand]
+    private async Task Create()
+    {
+        string title = await _dialogService.PromptAsync(Loc["SpellNew"]);
+        if (string.IsNullOrWhiteSpace(title)) return;
+        Spell spell = new Spell { Title = title.Trim() };
+        await _libraryDataService.SaveItemAsync(spell);
+        SpellItems.Add(spell);
+    }
+
+    [RelayCommand]
+    private async Task Edit()
+    {
+        Spell spell = SelectedSpellItem;
+        if (spell == null) return;
+        string title = await _dialogService.PromptAsync(Loc["SpellRename"], spell.Title);
+        if (string.IsNullOrWhiteSpace(title)) return;
+        spell.Title = title.Trim();
+        await _libraryDataService.SaveItemAsync(spell);
+        // Replacing the entry makes the list show the new title.
+        SpellItems[SpellItems.IndexOf(spell)] = spell;
+        SelectedSpellItem = spell;
+    }
+
+    [RelayCommand]
+    private async Task Delete()
+    {
+        Spell spell = SelectedSpellItem;
+        if (spell == null
+            || !await _dialogService.ConfirmAsync(Loc["SpellDelete"], string.Format(Loc["SpellDeleteMessage"], spell.Title), Loc["LibDelete"], Loc["BtnCancel"]))
+            return;
+        await _libraryDataService.DeleteItemAsync(spell);
+        SpellItems.Remove(spell);
+        SelectedSpellItem = null;
+    }
+
+    [RelayCommand]
+    private Task ConfirmSelection() => _navigationService.ClosePickerAsync(SelectedSpellItem);
+
+    [RelayCommand]
+    private Task Cancel() => _navigationService.ClosePickerAsync(null);
+}

@@ -1,0 +1,36 @@
+using System.Security.Cryptography;
+using System.Text;
+using Resonance.Models.Library;
+
+namespace Resonance.Services
+{
+    /// <summary>
+    /// Gives each track's cover as a picture file in the cache folder, taken once from the picture
+    /// embedded in the audio file, so tiles show covers without reopening the audio.
+    /// </summary>
+    public class CoverArtService
+    {
+        /// <summary>
+        /// The path of the cached cover of <paramref name="track"/>, or null when its file embeds no
+        /// picture. Throws when the audio file can't be read.
+        /// </summary>
+        public Task<string> GetCoverAsync(Track track)
+        {
+            return Task.Run(() =>
+            {
+                string folder = Path.Combine(FileSystem.CacheDirectory, "Covers");
+                string name = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(track.FilePath)));
+                string coverPath = Path.Combine(folder, name + ".cover");
+                if (File.Exists(coverPath)) return coverPath;
+
+                using TagLib.File file = TagLib.File.Create(track.FilePath);
+                TagLib.IPicture picture = file.Tag.Pictures.FirstOrDefault();
+                if (picture == null) return null;
+
+                Directory.CreateDirectory(folder);
+                File.WriteAllBytes(coverPath, picture.Data.Data);
+                return coverPath;
+            });
+        }
+    }
+}
