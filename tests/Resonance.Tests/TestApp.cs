@@ -75,4 +75,18 @@ internal static class TestData
         writer.Flush();
         return stream.ToArray();
     }
+
+    /// <summary>A .dmpack holding <paramref name="manifest"/> and a WAV under each of <paramref name="files"/>.</summary>
+    public static MemoryStream Pack(string manifest, params string[] files)
+    {
+        var stream = new MemoryStream();
+        using (var zip = new System.IO.Compression.ZipArchive(stream, System.IO.Compression.ZipArchiveMode.Create, true))
+        {
+            using (var writer = new StreamWriter(zip.CreateEntry("pack.json").Open())) writer.Write(manifest);
+            foreach (string file in files)
+                using (var entry = zip.CreateEntry(file).Open()) entry.Write(Wav());
+        }
+        stream.Position = 0;
+        return stream;
+    }
 }
