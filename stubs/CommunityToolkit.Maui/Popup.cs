@@ -1,6 +1,6 @@
-// Stand-in for CommunityToolkit.Maui's Popup, which no registry here serves. Written from this
-// project's calls alone: a popup is shown as a modal page pushed on the host page's Navigation,
-// Opened is raised once it is shown, and closing pops it and hands its result back.
+// Stand-in for CommunityToolkit.Maui's popups, which no registry here serves, written from this
+// project's calls alone: a popup is a modal page pushed on the host page's Navigation; Opened is
+// raised once it is shown; closing pops it and hands its result back.
 using Microsoft.Maui.Controls;
 
 [assembly: XmlnsDefinition("http://schemas.microsoft.com/dotnet/2022/maui/toolkit", "CommunityToolkit.Maui.Views")]
@@ -10,10 +10,7 @@ namespace CommunityToolkit.Maui
     /// <summary>How a popup is shown.</summary>
     public class PopupOptions
     {
-        /// <summary>
-        /// False keeps the popup open until its own code closes it. Headless there is no tap
-        /// outside a popup, so every popup already stays until it is closed.
-        /// </summary>
+        /// <summary>False keeps the popup until its code closes it; headless there is no tap outside.</summary>
         public bool CanBeDismissedByTappingOutsideOfPopup { get; set; } = true;
     }
 }
@@ -27,34 +24,27 @@ namespace CommunityToolkit.Maui.Views
         private ContentPage _page;
         private TaskCompletionSource<object> _result;
 
-        /// <summary>Raised once the popup is shown.</summary>
         public event EventHandler Opened;
 
         internal async Task<object> ShowAsync(INavigation navigation)
         {
-            _navigation = navigation;
-            _result = new TaskCompletionSource<object>();
+            (_navigation, _result) = (navigation, new TaskCompletionSource<object>());
             _page = new ContentPage { Content = this, BackgroundColor = Color.FromRgba(0, 0, 0, 0.5) };
             await navigation.PushModalAsync(_page, false);
             Opened?.Invoke(this, EventArgs.Empty);
             return await _result.Task;
         }
 
-        /// <summary>Closes the popup with no result.</summary>
         public Task CloseAsync(CancellationToken token = default) => CloseWithAsync(null);
 
         internal async Task CloseWithAsync(object result)
         {
             if (_page == null) return;
-            ContentPage page = _page;
-            _page = null;
-            if (_navigation.ModalStack.LastOrDefault() == page)
-                await _navigation.PopModalAsync(false);
+            (ContentPage page, _page) = (_page, null);
+            if (_navigation.ModalStack.LastOrDefault() == page) await _navigation.PopModalAsync(false);
             page.Content = null;
             _result.TrySetResult(result);
         }
-
-        internal static Popup Of(Page page) => (page as ContentPage)?.Content as Popup;
     }
 
     /// <summary>A popup that returns a <typeparamref name="T"/> to the code that showed it.</summary>
@@ -71,23 +61,16 @@ namespace CommunityToolkit.Maui.Extensions
     /// <summary>Shows and closes popups from a page.</summary>
     public static class PopupExtensions
     {
-        /// <summary>Shows <paramref name="view"/> as a popup and returns without waiting for it.</summary>
-        public static void ShowPopup(this Page page, View view, PopupOptions options = null)
-        {
+        /// <summary>Shows <paramref name="view"/> as a popup without waiting for it.</summary>
+        public static void ShowPopup(this Page page, View view, PopupOptions options = null) =>
             _ = (view as Popup ?? new Popup { Content = view }).ShowAsync(page.Navigation);
-        }
 
         /// <summary>Shows <paramref name="popup"/> and waits for the result it closes with.</summary>
-        public static async Task<T> ShowPopupAsync<T>(this Page page, Popup<T> popup, PopupOptions options = null)
-        {
-            return await popup.ShowAsync(page.Navigation) is T result ? result : default;
-        }
+        public static async Task<T> ShowPopupAsync<T>(this Page page, Popup<T> popup) =>
+            await popup.ShowAsync(page.Navigation) is T result ? result : default;
 
         /// <summary>Closes the popup on top of the page's modal stack, if there is one.</summary>
-        public static Task ClosePopupAsync(this Page page)
-        {
-            Page top = page.Navigation.ModalStack.LastOrDefault();
-            return top == null || Popup.Of(top) == null ? Task.CompletedTask : Popup.Of(top).CloseWithAsync(null);
-        }
+        public static Task ClosePopupAsync(this Page page) =>
+            (page.Navigation.ModalStack.LastOrDefault() as ContentPage)?.Content is Popup popup ? popup.CloseWithAsync(null) : Task.CompletedTask;
     }
 }

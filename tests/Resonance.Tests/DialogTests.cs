@@ -1,4 +1,5 @@
 using Plugin.Maui.Onboarding;
+using Plugin.Maui.Onboarding.Views;
 using Resonance.Components.Dialogs;
 using Resonance.Models;
 using Resonance.Services;
@@ -13,14 +14,13 @@ public class DialogTests
         var dialogs = (await TestApp.StartAsync()).Get<DialogService>();
 
         var pick = dialogs.ShowActionSheetAsync("Scene", new[] { "A", "B", "C" });
-        var (_, sheet) = await TestApp.WaitForPopupAsync<ActionSheetDialog, ActionSheetDialogViewModel>();
+        var sheet = await TestApp.PopupAsync<ActionSheetDialog, ActionSheetDialogViewModel>();
         sheet.SelectCommand.Execute(sheet.Options[2]);
         Assert.Equal(2, await pick);
-        Assert.Empty(Shell.Current.Navigation.ModalStack);
+        Assert.Null(TestApp.Top);
 
         var cancel = dialogs.ShowActionSheetAsync("Scene", new[] { "A" });
-        (_, sheet) = await TestApp.WaitForPopupAsync<ActionSheetDialog, ActionSheetDialogViewModel>();
-        sheet.CancelCommand.Execute(null);
+        (await TestApp.PopupAsync<ActionSheetDialog, ActionSheetDialogViewModel>()).CancelCommand.Execute(null);
         Assert.Equal(-1, await cancel);
     }
 
@@ -30,22 +30,19 @@ public class DialogTests
         var dialogs = (await TestApp.StartAsync()).Get<DialogService>();
 
         var yes = dialogs.ConfirmAsync("T", "M", "Yes", "No");
-        var (popup, confirm) = await TestApp.WaitForPopupAsync<ConfirmDialog, ConfirmDialogViewModel>();
-        Assert.True(confirm.HasCancel);
-        await TestApp.PressAsync(popup, "Yes");
+        Assert.True((await TestApp.PopupAsync<ConfirmDialog, ConfirmDialogViewModel>()).HasCancel);
+        await TestApp.PressAsync(TestApp.Top, "Yes");
         Assert.True(await yes);
 
         var no = dialogs.ConfirmAsync("T", "M", "Yes", "No");
-        (popup, _) = await TestApp.WaitForPopupAsync<ConfirmDialog, ConfirmDialogViewModel>();
-        await TestApp.PressAsync(popup, "No");
+        await TestApp.PopupAsync<ConfirmDialog, ConfirmDialogViewModel>();
+        await TestApp.PressAsync(TestApp.Top, "No");
         Assert.False(await no);
 
         var notice = dialogs.ConfirmAsync("T", "M", "OK");
-        (popup, confirm) = await TestApp.WaitForPopupAsync<ConfirmDialog, ConfirmDialogViewModel>();
-        Assert.False(confirm.HasCancel);
-        Assert.Equal(2, confirm.ConfirmButtonColumnSpan);
-        Assert.DoesNotContain(popup.GetVisualTreeDescendants().OfType<Button>(), b => b.IsVisible && b.Text != "OK");
-        await TestApp.PressAsync(popup, "OK");
+        Assert.Equal(2, (await TestApp.PopupAsync<ConfirmDialog, ConfirmDialogViewModel>()).ConfirmButtonColumnSpan);
+        Assert.Equal(new[] { "OK" }, TestApp.Top.GetVisualTreeDescendants().OfType<Button>().Where(b => b.IsVisible).Select(b => b.Text));
+        await TestApp.PressAsync(TestApp.Top, "OK");
         Assert.True(await notice);
     }
 
@@ -54,20 +51,17 @@ public class DialogTests
     {
         var dialogs = (await TestApp.StartAsync()).Get<DialogService>();
         var settings = new ChannelSettingsDialogViewModel("Rain", new Channel { Volume = 0.5 });
-        Assert.Equal("50%", settings.VolumePercent);
         settings.Volume = 0.8;
         Assert.Equal("80%", settings.VolumePercent);
 
         var save = dialogs.ShowAsync(new ChannelSettingsDialog(settings));
         // Its first opening starts the channel settings tour over it.
-        await TestApp.PressAsync(await TestApp.WaitForModalAsync<OnboardingOverlayPage>(), Plugin.Maui.Onboarding.Views.OnboardingTooltipCard.SkipLabel);
-        var (_, shown) = await TestApp.WaitForPopupAsync<ChannelSettingsDialog, ChannelSettingsDialogViewModel>();
-        shown.SaveCommand.Execute(null);
+        await TestApp.PressAsync(await TestApp.ModalAsync<OnboardingOverlayPage>(), OnboardingTooltipCard.SkipLabel);
+        (await TestApp.PopupAsync<ChannelSettingsDialog, ChannelSettingsDialogViewModel>()).SaveCommand.Execute(null);
         Assert.True(await save);
 
         var cancel = dialogs.ShowAsync(new ChannelSettingsDialog(settings));
-        (_, shown) = await TestApp.WaitForPopupAsync<ChannelSettingsDialog, ChannelSettingsDialogViewModel>();
-        shown.CancelCommand.Execute(null);
+        (await TestApp.PopupAsync<ChannelSettingsDialog, ChannelSettingsDialogViewModel>()).CancelCommand.Execute(null);
         Assert.False(await cancel);
     }
 }

@@ -40,7 +40,7 @@ public class ImportTests
         var channel = Assert.Single((await platform.Get<ICampaignDataService>().GetCampaignsAsync()).Single().Sessions[0].Scenes[0].Channels);
         Assert.Equal(tracks[1].Id, channel.TrackId);
         Assert.Equal(0.8, channel.Volume);
-        await TestApp.WaitUntilAsync(() => progress.TotalCount == 2 && progress.ProcessedCount == 2);
+        await TestApp.WaitForAsync(() => progress.TotalCount == 2 && progress.ProcessedCount == 2);
         Assert.Equal(2, messages.Count);
     }
 

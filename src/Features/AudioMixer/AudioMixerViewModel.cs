@@ -120,7 +120,7 @@ public partial class AudioMixerViewModel(
     private async Task ImportSample()
     {
         if (samplePackService.HasImportedSample
-            && !await dialogService.ConfirmAsync(Loc["SampleImportTitle"], Loc["SampleImportAgain"], Loc["BtnImport"], Loc["BtnCancel"]))
+            && !await dialogService.ConfirmAsync(Loc["SampleImportTitle"], Loc["SampleImportAgain"], Loc["LibConfirm"], Loc["BtnCancel"]))
             return;
         try
         {
@@ -128,7 +128,7 @@ public partial class AudioMixerViewModel(
         }
         catch (Exception ex)
         {
-            await dialogService.ConfirmAsync(Loc["ImportFailed"], ex.Message, Loc["BtnOk"]);
+            await dialogService.ConfirmAsync(Loc["ImportFailed"], ex.Message, Loc["LibConfirm"]);
         }
     }
 
@@ -140,7 +140,7 @@ public partial class AudioMixerViewModel(
             foreach (ChannelViewModel channel in Channels) channel.Player.Dispose();
             Channels.Clear();
             _scene = scene;
-            SelectedSceneLabel = IsFreeformActive ? string.Empty : scene?.Name ?? Loc["MixerNoScene"];
+            SelectedSceneLabel = scene == _freeformScene ? string.Empty : scene?.Name;
             List<Track> tracks = await libraryDataService.GetItemsAsync<Track>();
             // A channel whose track left the library has nothing to play.
             foreach (Channel channel in scene?.Channels ?? new())

@@ -49,7 +49,7 @@ public partial class LibrarySpellViewModel : ObservableObject
     [RelayCommand]
     private async Task Create()
     {
-        string title = await _dialogService.PromptAsync(Loc["SpellNew"]);
+        string title = await _dialogService.PromptAsync(Loc["LibAdd"]);
         if (string.IsNullOrWhiteSpace(title)) return;
         Spell spell = new Spell { Title = title.Trim() };
         await _libraryDataService.SaveItemAsync(spell);
@@ -61,7 +61,7 @@ public partial class LibrarySpellViewModel : ObservableObject
     {
         Spell spell = SelectedSpellItem;
         if (spell == null) return;
-        string title = await _dialogService.PromptAsync(Loc["SpellRename"], spell.Title);
+        string title = await _dialogService.PromptAsync(Loc["LibEdit"], spell.Title);
         if (string.IsNullOrWhiteSpace(title)) return;
         spell.Title = title.Trim();
         await _libraryDataService.SaveItemAsync(spell);
@@ -75,7 +75,7 @@ public partial class LibrarySpellViewModel : ObservableObject
     {
         Spell spell = SelectedSpellItem;
         if (spell == null
-            || !await _dialogService.ConfirmAsync(Loc["SpellDelete"], string.Format(Loc["SpellDeleteMessage"], spell.Title), Loc["LibDelete"], Loc["BtnCancel"]))
+            || !await _dialogService.ConfirmAsync(Loc["LibDelete"], spell.Title, Loc["LibDelete"], Loc["BtnCancel"]))
             return;
         await _libraryDataService.DeleteItemAsync(spell);
         SpellItems.Remove(spell);
