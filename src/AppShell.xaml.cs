@@ -3,10 +3,7 @@ using Resonance.Features.Library;
 
 namespace Resonance;
 
-/// <summary>
-/// The app's two tabs, the mixer and the library; their pages come from the container so each
-/// gets its view model and services.
-/// </summary>
+/// <summary>The two tabs; their pages come from the container with their view models.</summary>
 public partial class AppShell : Shell
 {
     public AppShell(AudioMixerPage mixerPage, LibraryPage libraryPage)

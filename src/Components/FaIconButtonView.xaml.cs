@@ -2,9 +2,7 @@ using System.Windows.Input;
 
 namespace Resonance.Components;
 
-/// <summary>
-/// A button that shows one icon glyph, with its text as a tooltip, so icon bars read alike.
-/// </summary>
+/// <summary>A button showing one icon glyph, its text as a tooltip.</summary>
 public partial class FaIconButtonView : ContentView
 {
     public static readonly BindableProperty IconProperty =

@@ -2,10 +2,7 @@ using System.Windows.Input;
 
 namespace Resonance.Components;
 
-/// <summary>
-/// A tappable icon followed by a text that is cut short past TextMaximumWidth, so a long name
-/// never pushes its neighbours away.
-/// </summary>
+/// <summary>A tappable icon and text, the text cut short past TextMaximumWidth.</summary>
 public partial class IconTextButton : ContentView
 {
     public static readonly BindableProperty IconProperty =

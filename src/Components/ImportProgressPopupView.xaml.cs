@@ -1,8 +1,6 @@
 namespace Resonance.Components;
 
-/// <summary>
-/// Shows an import's progress while it runs; it has no buttons, the import closes it.
-/// </summary>
+/// <summary>Shows an import's progress; the import closes it.</summary>
 public partial class ImportProgressPopupView : CommunityToolkit.Maui.Views.Popup
 {
     /// <summary>Set by the import as it goes; the popup's bindings follow it.</summary>

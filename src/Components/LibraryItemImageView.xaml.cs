@@ -1,8 +1,6 @@
 namespace Resonance.Components;
 
-/// <summary>
-/// A library item's picture, or its type's glyph when it has none, so every tile shows something.
-/// </summary>
+/// <summary>An item's picture, or its glyph when it has none.</summary>
 public partial class LibraryItemImageView : ContentView
 {
     public static readonly BindableProperty ImagePathProperty =

@@ -1,9 +1,6 @@
 namespace Resonance.Components;
 
-/// <summary>
-/// Keeps a grid CollectionView's column count fitted to its width, so tiles keep their size on
-/// any screen.
-/// </summary>
+/// <summary>Fits a grid CollectionView's column count to its width.</summary>
 public class ResponsiveGridSpanBehavior : Behavior<CollectionView>
 {
     /// <summary>The width one tile takes, spacing included.</summary>

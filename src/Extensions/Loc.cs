@@ -2,10 +2,7 @@ using Resonance.Services;
 
 namespace Resonance.Extensions
 {
-    /// <summary>
-    /// XAML markup for a localized text: <c>{loc:Loc Key=Name}</c> gives the text of Name in the
-    /// app's language when the view is built.
-    /// </summary>
+    /// <summary>XAML markup for a text in the app's language: <c>{loc:Loc Key=Name}</c>.</summary>
     [ContentProperty(nameof(Key))]
     public class Loc : IMarkupExtension<string>
     {

@@ -4,16 +4,10 @@ using Resonance.Models.Library;
 
 namespace Resonance.Services
 {
-    /// <summary>
-    /// Gives each track's cover as a picture file in the cache folder, taken once from the picture
-    /// embedded in the audio file, so tiles show covers without reopening the audio.
-    /// </summary>
+    /// <summary>Caches each track's embedded picture as a file, so tiles show covers.</summary>
     public class CoverArtService
     {
-        /// <summary>
-        /// The path of the cached cover of <paramref name="track"/>, or null when its file embeds no
-        /// picture. Throws when the audio file can't be read.
-        /// </summary>
+        /// <summary>The cover's path, or null without one; throws when the file can't be read.</summary>
         public Task<string> GetCoverAsync(Track track)
         {
             return Task.Run(() =>

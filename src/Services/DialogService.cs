@@ -4,10 +4,7 @@ using Resonance.Components.Dialogs;
 
 namespace Resonance.Services
 {
-    /// <summary>
-    /// Shows the app's dialogs over the current page and returns their answers, so view models ask
-    /// the user without knowing any page.
-    /// </summary>
+    /// <summary>Shows dialogs over the current page, so view models ask without knowing pages.</summary>
     public class DialogService
     {
         private static LocalizationService Loc => LocalizationService.Instance;

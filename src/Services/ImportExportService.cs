@@ -7,10 +7,7 @@ using Resonance.Models.Library;
 
 namespace Resonance.Services
 {
-    /// <summary>
-    /// Reads a <c>.dmpack</c>: a zip with <c>pack.json</c> at its root naming the audio files it
-    /// holds and the campaigns that play them.
-    /// </summary>
+    /// <summary>Reads a <c>.dmpack</c>: a zip whose <c>pack.json</c> names its audio files and campaigns.</summary>
     public class ImportExportService(ILibraryDataService libraryDataService, ICampaignDataService campaignDataService) : IImportExportService
     {
         private const string ManifestName = "pack.json";
@@ -25,8 +22,7 @@ namespace Resonance.Services
                 manifest = await JsonNode.ParseAsync(manifestStream, cancellationToken: cancellationToken);
             List<PackTrack> tracks = manifest["tracks"]?.Deserialize<List<PackTrack>>(ManifestOptions) ?? new();
 
-            // Every named file must be in the archive before anything is stored, so a broken pack
-            // leaves the library and the campaigns as they were.
+            // Every file is checked before anything is stored.
             for (int i = 0; i < tracks.Count; i++)
             {
                 progress?.Report(new ImportProgress(tracks[i].File, tracks.Count, i, true));

@@ -3,10 +3,7 @@ using Resonance.Models.Library;
 
 namespace Resonance.Services
 {
-    /// <summary>
-    /// Keeps each item type as one JSON file in the app data folder: the library is small, so
-    /// reading and writing it whole keeps the store simple and consistent.
-    /// </summary>
+    /// <summary>Keeps each item type as one JSON file in the app data folder.</summary>
     public class LibraryDataService : ILibraryDataService
     {
         private readonly SemaphoreSlim _lock = new(1, 1);
@@ -37,8 +34,7 @@ namespace Resonance.Services
             foreach (LibraryItem item in items.Where(item => item.Category == from)) item.Category = to;
         });
 
-        // Reads the items of a type and, given a change, applies and writes it under one lock, so
-        // concurrent saves never lose each other's items.
+        // Reads the items and applies and writes a change under one lock.
         private async Task<List<LibraryItem>> UpdateAsync(Type itemType, Action<List<LibraryItem>> change)
         {
             string path = Path.Combine(FileSystem.AppDataDirectory, $"library-{itemType.Name.ToLowerInvariant()}s.json");

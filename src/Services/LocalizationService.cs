@@ -4,10 +4,7 @@ using CommunityToolkit.Mvvm.Messaging;
 
 namespace Resonance.Services
 {
-    /// <summary>
-    /// Gives every text of the app in the chosen language, so views, tours and imports read one
-    /// source; a change of language is broadcast so that open views can refresh.
-    /// </summary>
+    /// <summary>Gives every text in the chosen language; a change is broadcast.</summary>
     public class LocalizationService
     {
         private const string FallbackLanguage = "en";
@@ -49,10 +46,7 @@ namespace Resonance.Services
         /// <summary>The text of <paramref name="key"/> in the active language.</summary>
         public string this[string key] => GetString(key, Language);
 
-        /// <summary>
-        /// The text of <paramref name="key"/> in <paramref name="language"/>; a language without
-        /// texts falls back to English, and an unknown key gives the key itself.
-        /// </summary>
+        /// <summary>The text of the key in the language, else in English, else the key.</summary>
         public static string GetString(string key, string language)
         {
             CultureInfo culture = SupportedLanguages.ContainsKey(language)

@@ -1,6 +1,6 @@
-// Stand-in for Plugin.Maui.Onboarding, which no registry here serves. Written from this project's
-// calls alone: a tour is a list of steps shown one at a time on a modal overlay page, each
-// outlining the element registered under its target key, with its completion kept in Preferences.
+// Stand-in for Plugin.Maui.Onboarding, which no registry here serves, written from this project's
+// calls alone: a tour's steps are shown one at a time on a modal overlay page, each outlining the
+// element registered under its target key; completion is kept in Preferences.
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
@@ -21,7 +21,7 @@ namespace Plugin.Maui.Onboarding
     /// <summary>A tour's steps in order, under the key its completion is kept by.</summary>
     public record OnboardingTour(string Key, IReadOnlyList<OnboardingStep> Steps);
 
-    /// <summary>Builds a tour step by step; AddStep adds to this builder and returns it.</summary>
+    /// <summary>Builds a tour; AddStep adds to this builder and returns it.</summary>
     public class OnboardingTourBuilder
     {
         private readonly List<OnboardingStep> _steps = new();
@@ -38,7 +38,7 @@ namespace Plugin.Maui.Onboarding
         public OnboardingTour Build() => new(_key, _steps.ToList());
     }
 
-    /// <summary>Registers the element it is attached to under Key, so a step can outline it.</summary>
+    /// <summary>Registers the element it is attached to under Key; the latest one wins.</summary>
     public class OnboardingTargetBehavior : Behavior<View>
     {
         private static readonly Dictionary<string, WeakReference<View>> Targets = new();
@@ -48,120 +48,99 @@ namespace Plugin.Maui.Onboarding
         protected override void OnAttachedTo(View bindable)
         {
             base.OnAttachedTo(bindable);
-            // The latest element wins, so a dialog shown again outlines its new controls.
             lock (Targets) Targets[Key] = new WeakReference<View>(bindable);
         }
 
         internal static View Find(string key)
         {
-            lock (Targets)
-                return !string.IsNullOrEmpty(key) && Targets.TryGetValue(key, out var target) && target.TryGetTarget(out var view) ? view : null;
+            lock (Targets) return Targets.TryGetValue(key, out var target) && target.TryGetTarget(out var view) ? view : null;
         }
     }
 
-    /// <summary>Runs tours on an overlay above the current Shell, in the colours set on it.</summary>
+    /// <summary>Runs tours on an overlay above the current Shell, in its colours.</summary>
     public class OnboardingCoordinator
     {
         public Color TooltipBackgroundColor { get; set; } = Colors.White;
         public Color TooltipBorderColor { get; set; } = Colors.Gray;
         public Color GlowColor { get; set; } = Colors.White;
-        public Color ScrimColor { get; set; } = Color.FromRgba(0, 0, 0, 0.7);
+        public Color ScrimColor { get; set; } = Colors.Black;
 
-        /// <summary>Shows the tour unless it was completed; the task ends when it is done or skipped.</summary>
+        /// <summary>Shows the tour unless completed; ends when it is done or skipped.</summary>
         public async Task StartTourIfNotCompletedAsync(OnboardingTour tour)
         {
-            if (OnboardingCompletionStore.IsCompleted(tour.Key) || tour.Steps.Count == 0) return;
-
+            if (OnboardingCompletionStore.IsCompleted(tour.Key)) return;
             var overlay = new OnboardingOverlayPage(this, tour);
             await Shell.Current.Navigation.PushModalAsync(overlay, false);
-            await overlay.Finished;
+            await overlay.Finished.Task;
         }
     }
 
-    /// <summary>The scrim page that shows one step at a time and outlines its target.</summary>
+    /// <summary>The scrim page showing one step at a time, its target outlined.</summary>
     public class OnboardingOverlayPage : ContentPage
     {
         private readonly OnboardingTour _tour;
         private readonly Border _highlight;
         private readonly OnboardingTooltipCard _card;
-        private readonly TaskCompletionSource _finished = new();
         private int _index;
 
         internal OnboardingOverlayPage(OnboardingCoordinator coordinator, OnboardingTour tour)
         {
             _tour = tour;
             BackgroundColor = coordinator.ScrimColor;
-            _highlight = new Border
-            {
-                Stroke = coordinator.GlowColor,
-                StrokeThickness = 3,
-                HorizontalOptions = LayoutOptions.Start,
-                VerticalOptions = LayoutOptions.Start
-            };
+            _highlight = new Border { Stroke = coordinator.GlowColor, StrokeThickness = 3, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Start };
             _card = new OnboardingTooltipCard(coordinator, Next, Finish);
             Content = new Grid { Children = { _highlight, _card } };
             ShowStep();
         }
 
-        internal Task Finished => _finished.Task;
+        internal TaskCompletionSource Finished { get; } = new();
 
         public OnboardingStep CurrentStep => _tour.Steps[_index];
 
-        /// <summary>The element outlined for the current step, or null when it has none.</summary>
+        /// <summary>The element outlined for the current step, or null.</summary>
         public View CurrentTarget { get; private set; }
 
         private void ShowStep()
         {
             CurrentTarget = OnboardingTargetBehavior.Find(CurrentStep.TargetKey);
             _highlight.IsVisible = CurrentTarget != null;
-            if (CurrentTarget != null)
-            {
-                // The outline covers the target's bounds on its page.
-                double x = 0, y = 0;
-                for (var e = CurrentTarget as VisualElement; e is not null and not Page; e = e.Parent as VisualElement) (x, y) = (x + e.X, y + e.Y);
-                _highlight.Margin = new Thickness(x, y, 0, 0);
-                (_highlight.WidthRequest, _highlight.HeightRequest) = (Math.Max(0, CurrentTarget.Width), Math.Max(0, CurrentTarget.Height));
-            }
+            // The outline covers the target's bounds on its page.
+            double x = 0, y = 0;
+            for (var e = CurrentTarget as VisualElement; e is not null and not Page; e = e.Parent as VisualElement) (x, y) = (x + e.X, y + e.Y);
+            _highlight.Margin = new Thickness(x, y, 0, 0);
+            (_highlight.WidthRequest, _highlight.HeightRequest) = (Math.Max(0, CurrentTarget?.Width ?? 0), Math.Max(0, CurrentTarget?.Height ?? 0));
             _card.Show(CurrentStep, _index == _tour.Steps.Count - 1);
         }
 
         private void Next()
         {
-            if (_index == _tour.Steps.Count - 1)
-            {
-                Finish();
-                return;
-            }
-            _index++;
-            ShowStep();
+            if (++_index == _tour.Steps.Count) Finish();
+            else ShowStep();
         }
 
         private async void Finish()
         {
             OnboardingCompletionStore.SetCompleted(_tour.Key, true);
-            if (Navigation.ModalStack.LastOrDefault() == this)
-                await Navigation.PopModalAsync(false);
-            _finished.TrySetResult();
+            if (Navigation.ModalStack.LastOrDefault() == this) await Navigation.PopModalAsync(false);
+            Finished.TrySetResult();
         }
     }
 }
 
 namespace Plugin.Maui.Onboarding.Internals
 {
-    /// <summary>Keeps which tours were completed, in Preferences, so they stay done across starts.</summary>
+    /// <summary>Keeps which tours were completed, in Preferences.</summary>
     public static class OnboardingCompletionStore
     {
-        private const string Prefix = "onboarding_completed_";
+        public static bool IsCompleted(string tourKey) => Preferences.Default.Get("onboarding_" + tourKey, false);
 
-        public static bool IsCompleted(string tourKey) => Preferences.Default.Get(Prefix + tourKey, false);
-
-        public static void SetCompleted(string tourKey, bool completed) => Preferences.Default.Set(Prefix + tourKey, completed);
+        public static void SetCompleted(string tourKey, bool completed) => Preferences.Default.Set("onboarding_" + tourKey, completed);
     }
 }
 
 namespace Plugin.Maui.Onboarding.Views
 {
-    /// <summary>The card with a step's title, text, Skip and Next (Done on the last step).</summary>
+    /// <summary>A step's title and text, with Skip and Next (Done on the last step).</summary>
     public class OnboardingTooltipCard : Border
     {
         public static string NextLabel { get; set; } = "Next";
@@ -170,33 +149,22 @@ namespace Plugin.Maui.Onboarding.Views
 
         private readonly Label _title = new() { FontAttributes = FontAttributes.Bold };
         private readonly Label _description = new();
+        private readonly Button _skip = new();
         private readonly Button _next = new();
-        private readonly Button _skip = new() { BackgroundColor = Colors.Transparent };
 
         internal OnboardingTooltipCard(OnboardingCoordinator coordinator, Action next, Action skip)
         {
-            BackgroundColor = coordinator.TooltipBackgroundColor;
-            Stroke = coordinator.TooltipBorderColor;
-            StrokeShape = new RoundRectangle { CornerRadius = 12 };
-            Padding = 16;
-            WidthRequest = 300;
-            HorizontalOptions = LayoutOptions.Center;
-            VerticalOptions = LayoutOptions.End;
+            (BackgroundColor, Stroke, StrokeShape, Padding) = (coordinator.TooltipBackgroundColor, coordinator.TooltipBorderColor, new RoundRectangle { CornerRadius = 12 }, 16);
+            (WidthRequest, VerticalOptions) = (300, LayoutOptions.End);
             _next.Clicked += (_, _) => next();
             _skip.Clicked += (_, _) => skip();
-            Content = new VerticalStackLayout
-            {
-                Spacing = 10,
-                Children = { _title, _description, new HorizontalStackLayout { Spacing = 10, Children = { _skip, _next } } }
-            };
+            Content = new VerticalStackLayout { _title, _description, new HorizontalStackLayout { _skip, _next } };
         }
 
         internal void Show(OnboardingStep step, bool isLast)
         {
-            _title.Text = step.Title;
-            _description.Text = step.Description;
-            _next.Text = isLast ? DoneLabel : NextLabel;
-            _skip.Text = SkipLabel;
+            (_title.Text, _description.Text) = (step.Title, step.Description);
+            (_next.Text, _skip.Text) = (isLast ? DoneLabel : NextLabel, SkipLabel);
         }
     }
 }

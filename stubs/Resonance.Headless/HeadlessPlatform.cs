@@ -13,16 +13,12 @@ namespace Resonance.Headless;
 public class HeadlessPlatform : IPlatformApplication
 {
     public IServiceProvider Services { get; private set; }
-
     public IApplication Application { get; private set; }
 
     /// <summary>The window the app opened, holding its shell.</summary>
     public Window Window { get; private set; }
 
-    /// <summary>
-    /// Installs the platform services, builds the app as MauiProgram joins it and opens its window.
-    /// App data and cache folders go under <paramref name="dataFolder"/>.
-    /// </summary>
+    /// <summary>Installs the platform services, builds the app and opens its window.</summary>
     public static HeadlessPlatform Start(string dataFolder)
     {
         DispatcherProvider.SetCurrent(new HeadlessDispatcherProvider());
@@ -56,11 +52,7 @@ internal class HeadlessDispatcherProvider : IDispatcherProvider, IDispatcher
         return true;
     }
 
-    public bool DispatchDelayed(TimeSpan delay, Action action)
-    {
-        Task.Delay(delay).ContinueWith(_ => action());
-        return true;
-    }
+    public bool DispatchDelayed(TimeSpan delay, Action action) => Task.Delay(delay).ContinueWith(_ => action()) != null;
 
     public IDispatcherTimer CreateTimer() => throw new NotSupportedException("No timer is needed headless.");
 }

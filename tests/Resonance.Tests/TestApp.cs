@@ -12,10 +12,10 @@ namespace Resonance.Tests;
 internal static class TestApp
 {
     /// <summary>A new app in its own data folder, with the tour that greets its first start skipped.</summary>
-    public static async Task<HeadlessPlatform> StartAsync()
+    public static async Task<HeadlessPlatform> StartAsync(bool skipTour = true)
     {
         var platform = HeadlessPlatform.Start(Path.Combine(Path.GetTempPath(), "resonance-tests", Guid.NewGuid().ToString("N")));
-        if (Top is OnboardingOverlayPage overlay) await PressAsync(overlay, OnboardingTooltipCard.SkipLabel);
+        if (skipTour && Top is OnboardingOverlayPage overlay) await PressAsync(overlay, OnboardingTooltipCard.SkipLabel);
         return platform;
     }
 

@@ -4,10 +4,7 @@ using Resonance.Models;
 
 namespace Resonance.Components.Dialogs;
 
-/// <summary>
-/// Edits a copy of a channel's settings: Save returns true and the caller writes the values back;
-/// cancel returns false and the channel is left as it was.
-/// </summary>
+/// <summary>Edits a copy of a channel's settings: Save returns true, cancel false.</summary>
 public partial class ChannelSettingsDialogViewModel : DialogViewModel<bool>
 {
     public string TrackName { get; }

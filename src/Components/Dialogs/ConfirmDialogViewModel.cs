@@ -3,10 +3,7 @@ using CommunityToolkit.Mvvm.Input;
 
 namespace Resonance.Components.Dialogs;
 
-/// <summary>
-/// Asks a yes-or-no question: confirm returns true, cancel false. Without a cancel label it is a
-/// notice with one wide button.
-/// </summary>
+/// <summary>A yes-or-no question; without a cancel label, a notice.</summary>
 public partial class ConfirmDialogViewModel : DialogViewModel<bool>
 {
     [ObservableProperty]

@@ -3,10 +3,7 @@ using CommunityToolkit.Mvvm.Input;
 
 namespace Resonance.Components.Dialogs;
 
-/// <summary>
-/// The part every dialog's view model shares: it never closes its popup itself, it raises
-/// CloseRequested with the result, which the popup hands back to its caller.
-/// </summary>
+/// <summary>A dialog's view model raises CloseRequested with its result; the popup closes with it.</summary>
 public abstract partial class DialogViewModel<T> : ObservableObject
 {
     /// <summary>Raised with the dialog's result; the popup closes with it.</summary>

@@ -8,10 +8,7 @@ using Resonance.Services;
 
 namespace Resonance.Features.AudioMixer;
 
-/// <summary>
-/// The mixer: the active scene, its channels and the commands over them. It starts on the
-/// freeform scene, kept in memory, and plays a campaign's scenes once a session is chosen.
-/// </summary>
+/// <summary>The mixer: the active scene, its channels and their commands; it starts on the in-memory freeform scene.</summary>
 public partial class AudioMixerViewModel(
     LoadingService loading,
     ICampaignDataService campaignDataService,

@@ -6,9 +6,7 @@ using Resonance.Services;
 
 namespace Resonance.Features.AudioMixer;
 
-/// <summary>
-/// One channel of the active scene: its stored settings, its track and the player that sounds it.
-/// </summary>
+/// <summary>A channel of the active scene, with its track and player.</summary>
 public partial class ChannelViewModel : ObservableObject
 {
     private const int FadeSteps = 10;

@@ -6,10 +6,7 @@ using Resonance.Services;
 
 namespace Resonance.Features.Library;
 
-/// <summary>
-/// The spells of the library: kept in the library store, created, renamed and deleted here, or
-/// picked when the view serves as a picker.
-/// </summary>
+/// <summary>The library's spells: created, renamed and deleted, or picked.</summary>
 public partial class LibrarySpellViewModel : ObservableObject
 {
     private readonly ILibraryDataService _libraryDataService;

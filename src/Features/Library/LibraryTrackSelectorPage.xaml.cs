@@ -5,10 +5,7 @@ using Resonance.Services;
 
 namespace Resonance.Features.Library;
 
-/// <summary>
-/// The track picker: every library track grouped by category with its cover. A pick or a cancel
-/// answers the waiting caller through ILibraryPickerNavigationService.
-/// </summary>
+/// <summary>The track picker: tracks by category with covers; answers through ILibraryPickerNavigationService.</summary>
 public partial class LibraryTrackSelectorPage : ContentPage
 {
     private readonly ILibraryPickerNavigationService _navigationService;
