@@ -5,18 +5,15 @@ namespace Resonance.Components;
 /// <summary>A tappable icon and text, the text cut short past TextMaximumWidth.</summary>
 public partial class IconTextButton : ContentView
 {
-    public static readonly BindableProperty IconProperty =
-        BindableProperty.Create(nameof(Icon), typeof(string), typeof(IconTextButton));
-    public static readonly BindableProperty IconSizeProperty =
-        BindableProperty.Create(nameof(IconSize), typeof(double), typeof(IconTextButton), 14d);
-    public static readonly BindableProperty TextProperty =
-        BindableProperty.Create(nameof(Text), typeof(string), typeof(IconTextButton));
-    public static readonly BindableProperty CommandProperty =
-        BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(IconTextButton));
-    public static readonly BindableProperty TextColorProperty =
-        BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(IconTextButton));
-    public static readonly BindableProperty TextMaximumWidthProperty =
-        BindableProperty.Create(nameof(TextMaximumWidth), typeof(double), typeof(IconTextButton), double.PositiveInfinity);
+    public static readonly BindableProperty IconProperty = Create<string>(nameof(Icon));
+    public static readonly BindableProperty IconSizeProperty = Create<double>(nameof(IconSize), 14d);
+    public static readonly BindableProperty TextProperty = Create<string>(nameof(Text));
+    public static readonly BindableProperty CommandProperty = Create<ICommand>(nameof(Command));
+    public static readonly BindableProperty TextColorProperty = Create<Color>(nameof(TextColor));
+    public static readonly BindableProperty TextMaximumWidthProperty = Create<double>(nameof(TextMaximumWidth), double.PositiveInfinity);
+
+    private static BindableProperty Create<T>(string name, T defaultValue = default) =>
+        BindableProperty.Create(name, typeof(T), typeof(IconTextButton), defaultValue);
 
     public IconTextButton()
     {

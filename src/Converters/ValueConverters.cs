@@ -2,7 +2,7 @@ using System.Globalization;
 
 namespace Resonance.Converters
 {
-    /// <summary>Negates a bool, so a view can be hidden or disabled by the opposite of a flag.</summary>
+    /// <summary>Negates a bool, so a view follows the opposite of a flag.</summary>
     public class InverseBoolConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => value is not true;

@@ -1,6 +1,5 @@
-// Stand-in for the platform's part of a MAUI app (what Android, iOS or Windows would play), since no
-// MAUI workload exists here: a dispatcher, in-memory preferences, a file system under a folder it is
-// given, IPlatformApplication.Current and the app's window, with no screen and no sound.
+// Stand-in for the platform's part of the app (what Android, iOS or Windows would play), as no MAUI
+// workload exists here: a dispatcher, preferences, a file system and the app's window, no screen.
 using System.Collections.Concurrent;
 using System.Reflection;
 using Microsoft.Maui.Dispatching;
@@ -54,7 +53,7 @@ internal class HeadlessDispatcherProvider : IDispatcherProvider, IDispatcher
 
     public bool DispatchDelayed(TimeSpan delay, Action action) => Task.Delay(delay).ContinueWith(_ => action()) != null;
 
-    public IDispatcherTimer CreateTimer() => throw new NotSupportedException("No timer is needed headless.");
+    public IDispatcherTimer CreateTimer() => throw new NotSupportedException();
 }
 
 /// <summary>Preferences kept in memory for the life of the process.</summary>
@@ -77,7 +76,7 @@ internal class MemoryPreferences : IPreferences
         _values.TryGetValue((sharedName, key), out var value) ? (T)value : defaultValue;
 }
 
-/// <summary>App data and cache folders under one folder; package files are read beside the build.</summary>
+/// <summary>App data and cache under one folder; package files beside the build.</summary>
 internal class HeadlessFileSystem : IFileSystem
 {
     public HeadlessFileSystem(string root)

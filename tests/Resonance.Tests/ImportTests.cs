@@ -25,14 +25,8 @@ public class ImportTests
         WeakReferenceMessenger.Default.Register<LibraryUpdatedMessage>(messages, (_, m) => messages.Add(m));
         var progress = new ImportProgressViewModel();
 
-        try
-        {
-            await platform.Get<PackImportService>().ImportAsync(TestData.Pack(Manifest, "a.wav", "b.wav"), progress);
-        }
-        finally
-        {
-            WeakReferenceMessenger.Default.UnregisterAll(messages);
-        }
+        await platform.Get<PackImportService>().ImportAsync(TestData.Pack(Manifest, "a.wav", "b.wav"), progress);
+        WeakReferenceMessenger.Default.UnregisterAll(messages);
 
         var tracks = await platform.Get<ILibraryDataService>().GetItemsAsync<Track>();
         Assert.Equal(new[] { "Rain:Ambience", "Fight:Music" }, tracks.Select(t => $"{t.Title}:{t.Category}"));

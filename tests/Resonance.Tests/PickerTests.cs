@@ -6,8 +6,9 @@ namespace Resonance.Tests;
 
 public class PickerTests
 {
+    // A dismissal without a pick is tested through the mixer's AddChannel.
     [Fact]
-    public async Task The_picker_returns_the_picked_track_and_null_when_cancelled_or_dismissed()
+    public async Task The_picker_returns_the_picked_track_and_null_when_cancelled()
     {
         var platform = await TestApp.StartAsync();
         var library = platform.Get<ILibraryDataService>();
@@ -27,11 +28,6 @@ public class PickerTests
         var cancel = picker.PickTrackAsync();
         (await SelectorAsync()).CancelCommand.Execute(null);
         Assert.Null(await cancel);
-
-        var dismiss = picker.PickTrackAsync();
-        await SelectorAsync();
-        await Shell.Current.Navigation.PopModalAsync();
-        Assert.Null(await dismiss);
     }
 
     private static async Task<LibraryTrackSelectorPage> SelectorAsync()

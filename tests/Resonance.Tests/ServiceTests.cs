@@ -32,25 +32,19 @@ public class ServiceTests
     {
         var platform = await TestApp.StartAsync();
         var covers = platform.Get<CoverArtService>();
-        string folder = FileSystem.AppDataDirectory;
+        string[] files = new[] { "cover.wav", "plain.wav", "broken.wav" }.Select(name => Path.Combine(FileSystem.AppDataDirectory, name)).ToArray();
         byte[] picture = { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3, 4 };
-
-        string withCover = Path.Combine(folder, "cover.wav");
-        File.WriteAllBytes(withCover, TestData.Wav());
-        using (var file = TagLib.File.Create(withCover))
+        File.WriteAllBytes(files[0], TestData.Wav());
+        File.WriteAllBytes(files[1], TestData.Wav());
+        File.WriteAllText(files[2], "not audio");
+        using (var file = TagLib.File.Create(files[0]))
         {
-            file.GetTag(TagLib.TagTypes.Id3v2, true).Pictures = new TagLib.IPicture[] { new TagLib.Picture(new TagLib.ByteVector(picture)) { MimeType = "image/png" } };
+            file.GetTag(TagLib.TagTypes.Id3v2, true).Pictures = new[] { new TagLib.Picture(new TagLib.ByteVector(picture)) };
             file.Save();
         }
-        string path = await covers.GetCoverAsync(new Track { FilePath = withCover });
-        Assert.Equal(picture, File.ReadAllBytes(path));
 
-        string plain = Path.Combine(folder, "plain.wav");
-        File.WriteAllBytes(plain, TestData.Wav());
-        Assert.Null(await covers.GetCoverAsync(new Track { FilePath = plain }));
-
-        string broken = Path.Combine(folder, "broken.wav");
-        File.WriteAllText(broken, "not audio");
-        await Assert.ThrowsAnyAsync<Exception>(() => covers.GetCoverAsync(new Track { FilePath = broken }));
+        Assert.Equal(picture, File.ReadAllBytes(await covers.GetCoverAsync(new Track { FilePath = files[0] })));
+        Assert.Null(await covers.GetCoverAsync(new Track { FilePath = files[1] }));
+        await Assert.ThrowsAnyAsync<Exception>(() => covers.GetCoverAsync(new Track { FilePath = files[2] }));
     }
 }

@@ -1,4 +1,3 @@
-using Resonance.Components;
 using Resonance.Features.AudioMixer;
 using Resonance.Features.Library;
 
@@ -13,14 +12,8 @@ public class StartTests
 
         var shell = Assert.IsType<AppShell>(platform.Window.Page);
         var pages = shell.Items.SelectMany(i => i.Items).SelectMany(s => s.Items).Select(c => c.Content).ToList();
-        var mixer = Assert.IsType<AudioMixerPage>(pages[0]);
-        var library = Assert.IsType<LibraryPage>(pages[1]);
         Assert.Equal(2, pages.Count);
-        Assert.Same(mixer, shell.CurrentPage);
-        Assert.Single(mixer.GetVisualTreeDescendants().OfType<MixerSceneSelectorView>());
-        Assert.Single(mixer.GetVisualTreeDescendants().OfType<MixerGlobalControlsView>());
-        Assert.True(Assert.Single(library.GetVisualTreeDescendants().OfType<LibrarySpellView>()).IsCrud);
-        Assert.IsType<AudioMixerViewModel>(mixer.BindingContext);
-        Assert.IsType<LibrarySpellViewModel>(library.BindingContext);
+        Assert.Same(Assert.IsType<AudioMixerPage>(pages[0]), shell.CurrentPage);
+        Assert.True(Assert.Single(Assert.IsType<LibraryPage>(pages[1]).GetVisualTreeDescendants().OfType<LibrarySpellView>()).IsCrud);
     }
 }

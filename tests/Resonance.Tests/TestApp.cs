@@ -8,10 +8,10 @@ using Resonance.Headless;
 
 namespace Resonance.Tests;
 
-/// <summary>Starts a fresh app for a test and finds what it shows.</summary>
+// Starts a fresh app for a test and finds what it shows.
 internal static class TestApp
 {
-    /// <summary>A new app in its own data folder, with the tour that greets its first start skipped.</summary>
+    // A new app in its own data folder, with the tour that greets its first start skipped.
     public static async Task<HeadlessPlatform> StartAsync(bool skipTour = true)
     {
         var platform = HeadlessPlatform.Start(Path.Combine(Path.GetTempPath(), "resonance-tests", Guid.NewGuid().ToString("N")));
@@ -23,7 +23,7 @@ internal static class TestApp
 
     public static Page Top => Shell.Current.Navigation.ModalStack.LastOrDefault();
 
-    /// <summary>Waits for what <paramref name="find"/> gives, for things that settle in the background.</summary>
+    // Waits for what find gives (not null nor false), for things that settle in the background.
     public static async Task<T> WaitForAsync<T>(Func<T> find)
     {
         for (int i = 0; i < 200; i++)
@@ -36,11 +36,9 @@ internal static class TestApp
 
     public static Task<T> ModalAsync<T>() where T : Page => WaitForAsync(() => Top as T);
 
-    /// <summary>Waits for a popup of type <typeparamref name="T"/> and gives its view model.</summary>
     public static Task<TViewModel> PopupAsync<T, TViewModel>() where T : Popup =>
         WaitForAsync(() => (Top as ContentPage)?.Content is T popup ? (TViewModel)popup.BindingContext : default);
 
-    /// <summary>Clicks the visible button of <paramref name="root"/> that reads <paramref name="text"/>.</summary>
     public static async Task PressAsync(Element root, string text)
     {
         root.GetVisualTreeDescendants().OfType<Button>().First(b => b.Text == text && b.IsVisible).SendClicked();
@@ -48,22 +46,13 @@ internal static class TestApp
     }
 }
 
-/// <summary>Test data made on the fly.</summary>
 internal static class TestData
 {
-    /// <summary>A short silent WAV file.</summary>
-    public static byte[] Wav()
-    {
-        using var stream = new MemoryStream();
-        using var writer = new BinaryWriter(stream);
-        writer.Write("RIFF"u8); writer.Write(36 + 1600); writer.Write("WAVEfmt "u8); writer.Write(16);
-        writer.Write((short)1); writer.Write((short)1); writer.Write(8000); writer.Write(16000);
-        writer.Write((short)2); writer.Write((short)16); writer.Write("data"u8); writer.Write(1600); writer.Write(new byte[1600]);
-        writer.Flush();
-        return stream.ToArray();
-    }
+    // A short WAV file: 8 kHz, 8 bits, mono.
+    public static byte[] Wav() =>
+        Convert.FromHexString("524946466C06000057415645666D74201000000001000100401F0000401F0000010008006461746148060000").Concat(new byte[1608]).ToArray();
 
-    /// <summary>A .dmpack holding <paramref name="manifest"/> and a WAV under each of <paramref name="files"/>.</summary>
+    // A .dmpack holding the manifest and a WAV under each of the files.
     public static MemoryStream Pack(string manifest, params string[] files)
     {
         var stream = new MemoryStream();

@@ -30,44 +30,30 @@ public class TourTests
             && tours.IsImportExportTourPending && tours.IsChannelSettingsTourPending);
     }
 
+    // Skipping a tour, and a completed one staying silent, are tested through the channel settings.
     [Fact]
-    public async Task The_campaigns_and_library_tours_add_their_conditional_steps_in_place()
-    {
-        var tours = (await TestApp.StartAsync()).Get<AppTourService>();
-
-        var noScene = await WalkAsync(tours.StartCampaignsTourAsync(false));
-        tours.ResetAll();
-        var scene = await WalkAsync(tours.StartCampaignsTourAsync(true));
-        var noTracks = await WalkAsync(tours.StartLibraryTourAsync(false));
-        tours.ResetAll();
-        var tracks = await WalkAsync(tours.StartLibraryTourAsync(true));
-
-        Assert.Equal(noScene.Take(4).Concat(new[] { SessionRowKey, SceneRowKey, SceneLaunchKey }).Concat(noScene.Skip(4)), scene);
-        Assert.Equal(noTracks.Take(3).Concat(new[] { LibraryTrackTileKey, LibraryTrackPlayKey, LibraryTrackCheckKey }).Concat(noTracks.Skip(3)), tracks);
-        Assert.Equal(new[] { CampaignDeleteKey, LibraryImportKey }, new[] { noScene[^1], noTracks[^1] });
-    }
-
-    [Fact]
-    public async Task Skip_completes_a_tour_in_the_current_language_and_a_completed_tour_stays_silent()
+    public async Task The_campaigns_and_library_tours_add_their_conditional_steps_in_place_in_the_current_language()
     {
         var tours = (await TestApp.StartAsync()).Get<AppTourService>();
         LocalizationService.Instance.Language = "fr";
+        List<string> noScene, scene, noTracks, tracks;
         try
         {
-            var tour = tours.StartChannelSettingsTourAsync();
-            var overlay = await TestApp.ModalAsync<OnboardingOverlayPage>();
-            Assert.Equal(new[] { "Passer", "Suivant" }, overlay.GetVisualTreeDescendants().OfType<Button>().Select(b => b.Text));
-            await TestApp.PressAsync(overlay, "Passer");
-            await tour;
+            noScene = await WalkAsync(tours.StartCampaignsTourAsync(false));
+            tours.ResetAll();
+            scene = await WalkAsync(tours.StartCampaignsTourAsync(true));
+            noTracks = await WalkAsync(tours.StartLibraryTourAsync(false));
+            tours.ResetAll();
+            tracks = await WalkAsync(tours.StartLibraryTourAsync(true));
         }
         finally
         {
             LocalizationService.Instance.Language = "en";
         }
 
-        Assert.False(tours.IsChannelSettingsTourPending);
-        await tours.StartChannelSettingsTourAsync();
-        Assert.Null(TestApp.Top);
+        Assert.Equal(noScene.Take(4).Concat(new[] { SessionRowKey, SceneRowKey, SceneLaunchKey }).Concat(noScene.Skip(4)), scene);
+        Assert.Equal(noTracks.Take(3).Concat(new[] { LibraryTrackTileKey, LibraryTrackPlayKey, LibraryTrackCheckKey }).Concat(noTracks.Skip(3)), tracks);
+        Assert.Equal(new[] { CampaignDeleteKey, LibraryImportKey }, new[] { noScene[^1], noTracks[^1] });
     }
 
     private static async Task<List<string>> WalkAsync(Task tour)
@@ -91,6 +77,7 @@ public class TourTests
             await TestApp.PressAsync(overlay, next);
         }
         Assert.Equal(LocalizationService.Instance["TourDone"], next);
+        Assert.Contains(overlay.GetVisualTreeDescendants().OfType<Button>(), b => b.Text == LocalizationService.Instance["TourSkip"]);
         return steps;
     }
 }

@@ -1,31 +1,17 @@
-using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 
 namespace Resonance.Components.Dialogs;
 
 /// <summary>A yes-or-no question; without a cancel label, a notice.</summary>
-public partial class ConfirmDialogViewModel : DialogViewModel<bool>
+public partial class ConfirmDialogViewModel(string title, string message, string confirmLabel, string cancelLabel = null) : DialogViewModel<bool>
 {
-    [ObservableProperty]
-    private string title;
+    public string Title { get; } = title;
 
-    [ObservableProperty]
-    private string message;
+    public string Message { get; } = message;
 
-    [ObservableProperty]
-    private string confirmLabel;
+    public string ConfirmLabel { get; } = confirmLabel;
 
-    [ObservableProperty]
-    [NotifyPropertyChangedFor(nameof(HasCancel), nameof(ConfirmButtonColumnSpan))]
-    private string cancelLabel;
-
-    public ConfirmDialogViewModel(string title, string message, string confirmLabel, string cancelLabel = null)
-    {
-        Title = title;
-        Message = message;
-        ConfirmLabel = confirmLabel;
-        CancelLabel = cancelLabel;
-    }
+    public string CancelLabel { get; } = cancelLabel;
 
     public bool HasCancel => !string.IsNullOrEmpty(CancelLabel);
 

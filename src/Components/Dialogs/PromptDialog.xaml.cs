@@ -16,19 +16,12 @@ public partial class PromptDialog : CommunityToolkit.Maui.Views.Popup<string>
 }
 
 /// <summary>Confirm returns the text as entered; cancel returns null.</summary>
-public partial class PromptDialogViewModel : DialogViewModel<string>
+public partial class PromptDialogViewModel(string title, string initialText) : DialogViewModel<string>
 {
-    [ObservableProperty]
-    private string title;
+    public string Title { get; } = title;
 
     [ObservableProperty]
-    private string text;
-
-    public PromptDialogViewModel(string title, string text)
-    {
-        Title = title;
-        Text = text;
-    }
+    private string text = initialText;
 
     [RelayCommand]
     private void Confirm() => Close(Text);

@@ -43,39 +43,35 @@ public partial class LibrarySpellViewModel : ObservableObject
         foreach (Spell spell in spells) SpellItems.Add(spell);
     });
 
+    // Each change reloads the list from the store, which also reloads it when the page shows again.
     [RelayCommand]
     private async Task Create()
     {
         string title = await _dialogService.PromptAsync(Loc["LibAdd"]);
         if (string.IsNullOrWhiteSpace(title)) return;
-        Spell spell = new Spell { Title = title.Trim() };
-        await _libraryDataService.SaveItemAsync(spell);
-        SpellItems.Add(spell);
+        await _libraryDataService.SaveItemAsync(new Spell { Title = title.Trim() });
+        await LoadAsync();
     }
 
     [RelayCommand]
     private async Task Edit()
     {
         Spell spell = SelectedSpellItem;
-        if (spell == null) return;
-        string title = await _dialogService.PromptAsync(Loc["LibEdit"], spell.Title);
+        string title = spell == null ? null : await _dialogService.PromptAsync(Loc["LibEdit"], spell.Title);
         if (string.IsNullOrWhiteSpace(title)) return;
         spell.Title = title.Trim();
         await _libraryDataService.SaveItemAsync(spell);
-        // Replacing the entry makes the list show the new title.
-        SpellItems[SpellItems.IndexOf(spell)] = spell;
-        SelectedSpellItem = spell;
+        await LoadAsync();
+        SelectedSpellItem = SpellItems.FirstOrDefault(item => item.Id == spell.Id);
     }
 
     [RelayCommand]
     private async Task Delete()
     {
         Spell spell = SelectedSpellItem;
-        if (spell == null
-            || !await _dialogService.ConfirmAsync(Loc["LibDelete"], spell.Title, Loc["LibDelete"], Loc["BtnCancel"]))
-            return;
+        if (spell == null || !await _dialogService.ConfirmAsync(Loc["LibDelete"], spell.Title, Loc["LibDelete"], Loc["BtnCancel"])) return;
         await _libraryDataService.DeleteItemAsync(spell);
-        SpellItems.Remove(spell);
+        await LoadAsync();
         SelectedSpellItem = null;
     }
 
