@@ -74,6 +74,7 @@ public class TourTests
             steps.Add(overlay.CurrentStep.TargetKey);
             onStep();
             next = overlay.GetVisualTreeDescendants().OfType<Button>().Last().Text;
+            if (steps.Count == 1) Assert.Equal(LocalizationService.Instance["TourNext"], next);
             await TestApp.PressAsync(overlay, next);
         }
         Assert.Equal(LocalizationService.Instance["TourDone"], next);
