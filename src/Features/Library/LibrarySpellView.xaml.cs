@@ -12,7 +12,7 @@ public partial class LibrarySpellView : ContentView
     /// IsCrud to true for add, edit and delete.
     /// </summary>
     public static readonly BindableProperty IsCrudProperty = BindableProperty.Create(
-        "IsCrud", typeof(bool), typeof(LibrarySpellView), default(bool), BindingMode.TwoWay, null, null, null, null, null);
+        nameof(IsCrud), typeof(bool), typeof(LibrarySpellView), default(bool), BindingMode.TwoWay);
 
     public LibrarySpellView()
     {
