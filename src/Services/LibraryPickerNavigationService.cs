@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using Resonance.Features.Library;
-using Resonance.Services;
+using Resonance.Models.Library;
 
 namespace Resonance.Services
 {
@@ -11,14 +10,14 @@ namespace Resonance.Services
     /// </summary>
     public class LibraryPickerNavigationService : ILibraryPickerNavigationService
     {
-        private TaskCompletionSource<Models.Library.LibraryItem> _tcs;
+        private TaskCompletionSource<LibraryItem> _tcs;
 
-        public void RegisterTaskSource(TaskCompletionSource<Models.Library.LibraryItem> tcs)
+        public void RegisterTaskSource(TaskCompletionSource<LibraryItem> tcs)
         {
             _tcs = tcs;
         }
 
-        public async Task ClosePickerAsync(Models.Library.LibraryItem result)
+        public async Task ClosePickerAsync(LibraryItem result)
         {
             // TrySetResult rather than SetResult: the picker's dismissal handler also completes
             // this source, and a second completion must be ignored instead of throwing.

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Resonance.Features.Library;
+using Resonance.Models.Library;
 
 namespace Resonance.Services
 {
@@ -17,9 +18,9 @@ namespace Resonance.Services
             _provider = provider;
         }
 
-        public async Task<Models.Library.LibraryItem> PickTrackAsync()
+        public async Task<LibraryItem> PickTrackAsync()
         {
-            TaskCompletionSource<Models.Library.LibraryItem> tcs = new TaskCompletionSource<Models.Library.LibraryItem>();
+            TaskCompletionSource<LibraryItem> tcs = new TaskCompletionSource<LibraryItem>();
 
             // Register task completion layer
             ILibraryPickerNavigationService navigationService = _provider.GetRequiredService<ILibraryPickerNavigationService>();
